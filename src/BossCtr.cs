@@ -473,7 +473,7 @@ public class BossCtr : MonoBehaviour
 
         GameMain.GameManager.boss_kille_count++;
         GameMain.GameManager.Score += 1000;
-        GameMain.GameManager.modeReq = MODE.Normal;
+        GameMain.GameManager.modeReq = GameMain.GameManager.MODE.Normal;
         // Destroying the boss also ends its DropDogTag loops. At a time scale of 1, each loop has
         // time for three tags (at 0.5, 1.0 and 1.5 s) before the 1.8 s wait ends.
         Destroy(this.gameObject);

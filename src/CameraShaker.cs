@@ -4,6 +4,8 @@ using UnityEngine;
 
 //カメラを振動させるスクリプト
 
+namespace MyCameraShake
+{
 public class CameraShaker : MonoBehaviour
 {
     /// <summary>
@@ -41,4 +43,5 @@ public class CameraShaker : MonoBehaviour
         // frame.
         StartCoroutine(_Shake());//コルーチン発行
     }
+}
 }

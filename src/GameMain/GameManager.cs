@@ -228,14 +228,13 @@ namespace GameMain
             Gareki_Respon = UnityEngine.Random.Range(2.0f, 8.0f);
 
             // Fires on the first frame GameOver is true and then completes because of First, so
-            // only one retry popup is ever scheduled per session. The flag is cleared so the next
-            // session starts false.
+            // only one retry popup is ever scheduled per session. The flag stays set, so the stage
+            // and the floor pieces stay stopped; Start clears it for the next session.
             Observable.EveryUpdate()
                 .First(x => GameOver == true)
 
                 .Subscribe(x =>
                          {
-                             GameOver = false;
                              // Invoke uses scaled time, so slow motion lengthens the wait before
                              // the popup appears.
                              Invoke("Retry", ReslutNextTime);

@@ -180,7 +180,7 @@ namespace GameMain {
                      {
                        rytryManager.EnemyComentTextSet("スライディングで避けろ", "壁に激突！！");
                      }
-                     GameManager.modeReq = MODE.EndGame;
+                     GameManager.modeReq = GameManager.MODE.EndGame;
                    });
 
       //クリックした場所の座標取得する streamを返す

@@ -130,6 +130,7 @@ namespace GameMain
             AdManager._onMoveFlg = false;
 
             userData.SetAd(1);
+            userData.InitStatus();
 
             if (userData.ViewAd % 3 == 0)
             {
