@@ -4,7 +4,6 @@
 // loop and turns typed commands into touches, keys, button clicks and contacts. `show` prints the
 // screen as text.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -237,7 +236,8 @@ namespace Host
             sb.Append("bgm: ");
             if (bgm == null || bgm.clip == null || !bgm.isPlaying) sb.Append("none");
             else sb.Append(bgm.clip.name).Append(" volume ").Append(F(bgm.volume)).Append(bgm.loop ? " looping" : " once");
-            if (am != null) sb.Append("   se volume ").Append(F(Get<AudioSource>(am, "seSource").volume));
+            var se = am == null ? null : Get<AudioSource>(am, "seSource");
+            if (se != null) sb.Append("   se volume ").Append(F(se.volume));
             sb.Append("   sounds: ").AppendLine(string.Join(", ", AudioSource.Played));
             AudioSource.Played.Clear();
 

@@ -29,13 +29,12 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
         seSource.volume = m_seVol;
     }
 
-    //BGM再生（ループはLoopOnで）
+    //BGM再生（ループはLoopOnかソースの設定で）
     public void PlayBGM(string clipName)
     {
         AudioClip clip = FindClip(bgmClips, clipName);
         if (clip == null) return;
         bgmSource.clip = clip;
-        bgmSource.loop = false;
         bgmSource.volume = m_BgmVol;
         bgmSource.Play();
     }
