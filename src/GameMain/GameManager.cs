@@ -1072,6 +1072,7 @@ namespace GameMain
         public void GoMenu()
         {
             stopPanel.SetActive(false);
+            isStop = false;
             Time.timeScale = 1.0f;
             // The loader object must be active before its coroutine can be started on it.
             SceneLoad.gameObject.SetActive(true);
