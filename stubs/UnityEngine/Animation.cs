@@ -101,7 +101,7 @@ namespace UnityEngine
         /// <summary>Evaluates nothing: the state is computed when asked for.</summary>
         public void Update(float deltaTime) { }
 
-        public static int StringToHash(string name)
+        internal static int StringToHash(string name)
         {
             unchecked
             {
@@ -141,8 +141,6 @@ namespace UnityEngine
             playedAt = Engine.gameTime;
             return true;
         }
-
-        public void Stop() => playing = false;
 
         internal override void OnBecameEnabled()
         {

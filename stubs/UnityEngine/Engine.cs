@@ -18,8 +18,6 @@ namespace UnityEngine
         /// <summary>The frame's scaled step; Time.fixedDeltaTime inside FixedUpdate.</summary>
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float unscaledTime => (float)Engine.realTime;
-        public static float realtimeSinceStartup => (float)Engine.realTime;
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount => Engine.frame;
@@ -41,30 +39,25 @@ namespace UnityEngine
         public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
     }
 
-    /// <summary>A running coroutine: a stack of enumerators (nested ones on top) and what it waits
-    /// for.</summary>
+    /// <summary>A running coroutine: its enumerator and when it may resume.</summary>
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal readonly IEnumerator routine;
         internal bool done;
         internal int resumeFrame;
         internal double resumeGame, resumeReal;
-        internal Coroutine waitFor;
-        internal AsyncOperation waitOp;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            stack.Push(routine);
+            this.routine = routine;
         }
 
         internal bool Ready =>
             Engine.frame >= resumeFrame
             && Engine.gameTime >= resumeGame - 1e-6
-            && Engine.realTime >= resumeReal - 1e-6
-            && (waitFor == null || waitFor.done)
-            && (waitOp == null || waitOp.isDone);
+            && Engine.realTime >= resumeReal - 1e-6;
     }
 
     public static class Engine
@@ -355,62 +348,32 @@ namespace UnityEngine
         // Runs the coroutine up to its next yield (or its end).
         private static void Advance(Coroutine co)
         {
-            while (co.stack.Count > 0 && !co.done)
+            bool moved;
+            try
             {
-                IEnumerator e = co.stack.Peek();
-                bool moved;
-                try
-                {
-                    moved = e.MoveNext();
-                }
-                catch (Exception ex)
-                {
-                    Debug.LogException(ex);
-                    break;
-                }
-                if (!moved)
-                {
-                    co.stack.Pop();
-                    continue;
-                }
-                co.resumeFrame = frame + 1;
-                co.resumeGame = co.resumeReal = double.MinValue;
-                co.waitFor = null;
-                co.waitOp = null;
-                switch (e.Current)
-                {
-                    case IEnumerator nested:
-                        co.stack.Push(nested);
-                        continue;
-                    case Coroutine other:
-                        if (other.done) continue;
-                        co.waitFor = other;
-                        return;
-                    case WaitForSeconds w:
-                        co.resumeGame = gameTime + w.seconds;
-                        return;
-                    case WaitForSecondsRealtime w:
-                        co.resumeReal = realTime + w.seconds;
-                        return;
-                    case AsyncOperation op:
-                        co.waitOp = op;
-                        return;
-                    default:
-                        return;  // null or anything else: the next frame
-                }
+                moved = co.routine.MoveNext();
             }
-            Finish(co);
+            catch (Exception ex)
+            {
+                Debug.LogException(ex);
+                moved = false;
+            }
+            if (!moved)
+            {
+                Finish(co);
+                return;
+            }
+            co.resumeFrame = frame + 1;
+            co.resumeGame = co.resumeReal = double.MinValue;
+            if (co.routine.Current is WaitForSeconds w) co.resumeGame = gameTime + w.seconds;
+            else if (co.routine.Current is WaitForSecondsRealtime r) co.resumeReal = realTime + r.seconds;
+            // null or anything else: the next frame
         }
 
         private static void Finish(Coroutine co)
         {
             co.done = true;
             coroutines.Remove(co);
-        }
-
-        internal static void StopCoroutine(Coroutine co)
-        {
-            if (co != null) Finish(co);
         }
 
         internal static void StopCoroutines(MonoBehaviour owner)
@@ -423,8 +386,6 @@ namespace UnityEngine
 
         internal static void QueueInvoke(MonoBehaviour owner, string method, float delay) =>
             invokes.Add((owner, method, gameTime + delay));
-
-        internal static void CancelInvokes(MonoBehaviour owner) => invokes.RemoveAll(i => ReferenceEquals(i.owner, owner));
 
         private static void RunInvokes()
         {

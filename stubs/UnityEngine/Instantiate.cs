@@ -20,13 +20,7 @@ namespace UnityEngine
                                      Vector3? position, Quaternion? rotation)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null)
-            {
-                Object asset = original.ShallowCopy();
-                asset.name = original.name + "(Clone)";
-                return asset;
-            }
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
 
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<(Component from, Component to)>();
@@ -70,7 +64,7 @@ namespace UnityEngine
         private static GameObject CopyTree(GameObject from, GameObject parent, Dictionary<object, object> map,
                                            List<(Component, Component)> pairs)
         {
-            var to = new GameObject(from.name) { tag = from.tag, layer = from.layer };
+            var to = new GameObject(from.name) { tag = from.tag };
             to.SetActiveRaw(from.activeSelf);
             map[from] = to;
             if (from.transform is RectTransform) to.AddComponent(typeof(RectTransform));

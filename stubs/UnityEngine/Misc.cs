@@ -61,8 +61,6 @@ namespace UnityEngine
         /// <summary>min to max, both inclusive.</summary>
         public static float Range(float min, float max) =>
             min + (max - min) * (float)(rng.Next() / (double)(int.MaxValue - 1));
-
-        public static float value => Range(0f, 1f);
     }
 
     /// <summary>Logs to Console.Out and keeps every line in Logged.</summary>
@@ -77,7 +75,6 @@ namespace UnityEngine
         }
 
         public static void Log(object message) => Write(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Write("Warning: " + (message?.ToString() ?? "Null"));
         public static void LogError(object message) => Write("Error: " + (message?.ToString() ?? "Null"));
 
         /// <summary>One line: the exception's type and message, and where it was thrown.</summary>
@@ -115,7 +112,6 @@ namespace UnityEngine
             values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
         public static void Save() { }
     }

@@ -23,8 +23,6 @@ namespace UnityEngine
         internal virtual string GetName() => _name;
         internal virtual void SetName(string value) => _name = value;
 
-        internal Object ShallowCopy() => (Object)MemberwiseClone();
-
         private static bool IsNull(Object o) => (object)o == null || o.destroyed;
 
         public static bool operator ==(Object a, Object b)
@@ -47,9 +45,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)Cloner.Clone(original, null, false, position, rotation);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object =>
-            (T)Cloner.Clone(original, parent, false, null, null);
-
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
             (T)Cloner.Clone(original, parent, worldPositionStays, null, null);
 
@@ -57,11 +52,11 @@ namespace UnityEngine
         /// time have passed.</summary>
         public static void Destroy(Object obj, float t = 0f) => Engine.QueueDestroy(obj, t);
 
-        /// <summary>Keeps the root of target's object alive across scene loads.</summary>
+        /// <summary>Keeps target's (root) object alive across scene loads.</summary>
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.keepOnLoad = true;
+            if (go != null) go.keepOnLoad = true;
         }
 
         /// <summary>First component of that type on a live object that is active in the hierarchy.</summary>
@@ -91,23 +86,14 @@ namespace UnityEngine
         private bool _activeSelf = true;
 
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public Transform transform { get; private set; }
         public GameObject gameObject => this;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
             this.name = name;
             Engine.all.Add(this);
             AddComponent(typeof(Transform));
-        }
-
-        /// <summary>Adds the components in order; typeof(RectTransform) replaces the Transform.</summary>
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
         }
 
         public bool activeSelf => _activeSelf;
@@ -142,27 +128,7 @@ namespace UnityEngine
             return default;
         }
 
-        public Component GetComponent(Type type) =>
-            components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
-
-        public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-
-        public T GetComponentInChildren<T>(bool includeInactive = false) =>
-            GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var found = new List<T>();
-            Collect(this, includeInactive, found);
-            return found.ToArray();
-        }
-
-        private static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
-        {
-            if (!includeInactive && !go.activeInHierarchy) return;
-            found.AddRange(go.GetComponents<T>());
-            foreach (Transform child in go.transform.children) Collect(child.gameObject, includeInactive, found);
-        }
+        internal T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
@@ -195,20 +161,18 @@ namespace UnityEngine
 
         /// <summary>Calls the method of that name on every script of this object (not when the object
         /// is inactive); logs an error when no script has it.</summary>
-        public void SendMessage(string methodName, object value = null)
+        public void SendMessage(string methodName)
         {
             if (!IsLive || !activeInHierarchy) return;
             bool received = false;
             foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed) received |= Engine.Send(mb, methodName, value);
+                if (c is MonoBehaviour mb && !mb.destroyed) received |= Engine.Send(mb, methodName);
             if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
         }
 
         /// <summary>First live object, active in the hierarchy, with that tag.</summary>
         public static GameObject FindWithTag(string tag) =>
             Engine.all.FirstOrDefault(g => g.IsLive && g.tag == tag && g.activeInHierarchy);
-
-        public static GameObject Find(string name) => Engine.Find(name);
     }
 
     public class Component : Object
@@ -222,22 +186,10 @@ namespace UnityEngine
 
         public Transform transform => gameObject.transform;
 
-        public string tag
-        {
-            get => gameObject.tag;
-            set => gameObject.tag = value;
-        }
-
         internal override string GetName() => gameObject?.name;
         internal override void SetName(string value) => gameObject.name = value;
 
-        public bool CompareTag(string tag) => gameObject.CompareTag(tag);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
 
         // Hooks for the life cycle; MonoBehaviour turns them into script messages.
         internal virtual bool EnabledFlag => true;
@@ -262,8 +214,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => enabledState;
-
         internal void SetEnabledRaw(bool value) => _enabled = value;
         internal override bool EnabledFlag => _enabled;
     }
@@ -281,13 +231,8 @@ namespace UnityEngine
         /// when this object is inactive.</summary>
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
-
         /// <summary>Calls the method of that name (no parameters) after time seconds of game time.</summary>
         public void Invoke(string methodName, float time) => Engine.QueueInvoke(this, methodName, time);
-
-        public void CancelInvoke() => Engine.CancelInvokes(this);
 
         public static void print(object message) => Debug.Log(message);
     }

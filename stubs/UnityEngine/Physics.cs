@@ -1,46 +1,30 @@
 // Stand-in for Unity (UnityEngine): physics without a simulation. Rigidbodies move by their
 // velocity at each fixed step (with gravity); contacts are not computed but reported by the host
 // through Physics.ReportContact, which sends the collision and trigger messages.
-using System;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Acceleration, Impulse }
 
-    [Flags]
-    public enum RigidbodyConstraints
-    {
-        None = 0,
-        FreezePositionX = 2,
-        FreezePositionY = 4,
-        FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
-    }
+    public enum RigidbodyConstraints { None, FreezePositionY }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
-        public float mass { get; set; } = 1f;
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
         public bool freezeRotation { get; set; }
         public RigidbodyConstraints constraints { get; set; }
 
-        /// <summary>Force and Acceleration act over one fixed step; Impulse and VelocityChange at once.</summary>
+        /// <summary>Force and Acceleration act over one fixed step, Impulse at once; the mass is 1.</summary>
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             switch (mode)
             {
-                case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
+                case ForceMode.Force:
                 case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                case ForceMode.VelocityChange: velocity += force; break;
+                case ForceMode.Impulse: velocity += force; break;
             }
         }
 
@@ -50,9 +34,7 @@ namespace UnityEngine
             if (isKinematic) return;
             Vector3 v = velocity;
             if (useGravity) v.y += -9.81f * dt;
-            if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
-            if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
-            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
+            if (constraints == RigidbodyConstraints.FreezePositionY) v.y = 0f;
             velocity = v;
             transform.position += v * dt;
         }
@@ -62,7 +44,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody => GetComponent<Rigidbody>();
     }
 
     public class BoxCollider : Collider
@@ -77,9 +58,6 @@ namespace UnityEngine
         internal Collision(GameObject other) { gameObject = other; }
 
         public GameObject gameObject { get; }
-        public Transform transform => gameObject.transform;
-        public Collider collider => gameObject.GetComponent<Collider>();
-        public Rigidbody rigidbody => gameObject.GetComponent<Rigidbody>();
     }
 
     public static class Physics

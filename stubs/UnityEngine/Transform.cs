@@ -1,19 +1,17 @@
 // Stand-in for Unity (UnityEngine): Transform (the object hierarchy, local and world position and
 // rotation) and RectTransform (a Transform whose anchoredPosition is its local x and y).
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentT;
         internal readonly List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition { get; set; }
         public Quaternion localRotation { get; set; } = Quaternion.identity;
-        public Vector3 localScale { get; set; } = Vector3.one;
 
         public Vector3 localEulerAngles
         {
@@ -40,39 +38,9 @@ namespace UnityEngine
         }
 
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
         public Vector3 forward => rotation * Vector3.forward;
 
-        public Transform parent
-        {
-            get => parentT;
-            set => SetParent(value, true);
-        }
-
-        public Transform root => parentT == null ? this : parentT.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
-
-        /// <summary>Child by name, or by a path of names separated by '/'.</summary>
-        public Transform Find(string path)
-        {
-            Transform t = this;
-            foreach (string part in path.Split('/'))
-            {
-                t = t.children.FirstOrDefault(c => c.gameObject.name == part);
-                if (t == null) return null;
-            }
-            return t;
-        }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.parentT)
-                if (ReferenceEquals(t, p)) return true;
-            return false;
-        }
-
-        public void SetParent(Transform p) => SetParent(p, true);
+        public Transform parent => parentT;
 
         /// <summary>Moves under p (null: to the root). worldPositionStays keeps the world position and
         /// rotation, otherwise the local ones. The object wakes or sleeps if that changes whether it
@@ -123,34 +91,25 @@ namespace UnityEngine
         {
             localPosition = from.localPosition;
             localRotation = from.localRotation;
-            localScale = from.localScale;
-            if (this is RectTransform r && from is RectTransform f) r.sizeDelta = f.sizeDelta;
         }
 
-        public Vector3 TransformPoint(Vector3 p)
+        private Vector3 TransformPoint(Vector3 p)
         {
-            Vector3 v = localPosition + localRotation * Vector3.Scale(localScale, p);
+            Vector3 v = localPosition + localRotation * p;
             return parentT == null ? v : parentT.TransformPoint(v);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 p)
+        private Vector3 InverseTransformPoint(Vector3 p)
         {
             if (parentT != null) p = parentT.InverseTransformPoint(p);
-            Vector3 v = Quaternion.Inverse(localRotation) * (p - localPosition);
-            return new Vector3(Divide(v.x, localScale.x), Divide(v.y, localScale.y), Divide(v.z, localScale.z));
+            return Quaternion.Inverse(localRotation) * (p - localPosition);
         }
 
-        private static float Divide(float a, float b) => b == 0f ? 0f : a / b;
-
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-
         /// <summary>Moves along this transform's own axes.</summary>
-        public void Translate(Vector3 translation) => position += rotation * translation;
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
+        public void Translate(float x, float y, float z) => position += rotation * new Vector3(x, y, z);
 
         /// <summary>Turns about this transform's own axes.</summary>
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 
         /// <summary>Turns forward toward the target, up toward world up.</summary>
         public void LookAt(Transform target) => LookAt(target.position);
@@ -160,8 +119,6 @@ namespace UnityEngine
             Vector3 dir = worldPosition - position;
             if (dir.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(dir, Vector3.up);
         }
-
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 
     public class RectTransform : Transform
@@ -171,7 +128,5 @@ namespace UnityEngine
             get => new Vector2(localPosition.x, localPosition.y);
             set => localPosition = new Vector3(value.x, value.y, localPosition.z);
         }
-
-        public Vector2 sizeDelta { get; set; }
     }
 }

@@ -17,8 +17,6 @@ namespace UnityEngine.Events
         private List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
 
         public void Invoke()
         {
@@ -60,7 +58,6 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) { }
 
         public Vector2 delta { get; set; }
-        public Vector2 position { get; set; }
     }
 }
 
@@ -92,9 +89,9 @@ namespace UnityEngine.UI
     public class InputField : MonoBehaviour
     {
         public string text { get; set; } = "";
-        public bool isFocused { get; private set; }
 
-        public void ActivateInputField() => isFocused = true;
+        /// <summary>Focus has no effect here: the host types into fields by name.</summary>
+        public void ActivateInputField() { }
     }
 
     public class GridLayoutGroup : MonoBehaviour
@@ -107,7 +104,6 @@ namespace UnityEngine.UI
     public class ScrollRect : MonoBehaviour
     {
         public RectTransform content { get; set; }
-        public bool horizontal { get; set; } = true;
 
         protected virtual void Awake() { }
 
@@ -115,7 +111,7 @@ namespace UnityEngine.UI
 
         public virtual void OnDrag(PointerEventData eventData)
         {
-            if (content != null && horizontal)
+            if (content != null)
                 content.anchoredPosition += new Vector2(eventData.delta.x, 0f);
         }
 
