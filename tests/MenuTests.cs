@@ -102,6 +102,8 @@ namespace Tests
             var me = Records().Single(r => (string)r["UserName"] == "Neo");
             Assert.Equal(me.ObjectId, PlayerPrefs.GetString("UserId"));
             Assert.Equal(0, me["HightScore"]);
+            p.Do("click GoRanking", "frames 1", "click GoMenu", "frames 2");
+            Assert.Equal("Id : " + me.ObjectId, Text("UserId"));
         }
 
         [Fact]
