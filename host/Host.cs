@@ -280,16 +280,7 @@ namespace Host
         static string V(Vector3 v) => "(" + F(v.x) + ", " + F(v.y) + ", " + F(v.z) + ")";
         static string Flat(string s) => (s ?? "").Replace("\n", "\\n");
 
-        static T Get<T>(object target, string field)
-        {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
-                                          | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-                if (f != null) return (T)f.GetValue(target);
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
-        }
+        static T Get<T>(object target, string field) => (T)FieldOf(target, field).GetValue(target);
     }
 
     public static class Program
