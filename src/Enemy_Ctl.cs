@@ -43,6 +43,8 @@ public class Enemy_Ctl : MonoBehaviour
 
     bool moveFlg = true;
 
+    bool speedUpFlg = false;
+
     public void InitName(string name)
     {
         NameText.text = name;
@@ -254,10 +256,11 @@ public class Enemy_Ctl : MonoBehaviour
         if (collision.gameObject.name == "LookAtLine")
         {
             //すばやく動いているかどうか
-            if(!Enemy_Anim.GetCurrentAnimatorStateInfo(0).IsName("BaseLayer.Entry"))
+            if(!speedUpFlg && !Enemy_Anim.GetCurrentAnimatorStateInfo(0).IsName("BaseLayer.Entry"))
             {
-                // Runs every physics step inside LookAtLine, so forward jumps stack up while the
-                // enemy stays in it.
+                // OnTriggerStay comes every physics step inside LookAtLine; speedUpFlg lets one
+                // speed-up start per enemy.
+                speedUpFlg = true;
                 StartCoroutine(MoveSpeedUp());               
             }
         }

@@ -146,8 +146,6 @@ public class Shop : MonoBehaviour
                         _bulletItemList[no].GetComponent<BulletItem>()._button.interactable = false;
                         _bulletItemList[selectNo].GetComponent<BulletItem>()._onText.gameObject.SetActive(true);
                         _bulletItemList[selectNo].GetComponent<BulletItem>()._onText.text = "ON";
-                        //SE
-                        SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("Buy");
                     }
                 }
                 //ドックタグが足りなかった場合
@@ -163,6 +161,9 @@ public class Shop : MonoBehaviour
                 }
             }
 
+            //SE
+            SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("Buy");
+
             //フラグをオンにする
             item.buyFlg = true;
             _BulletItem[selectNo] = item;
@@ -175,7 +176,7 @@ public class Shop : MonoBehaviour
             for (int no = 0; no <= _BulletItem.Count - 1; no++)
             {
                 //後から来た同じ効果のアイテムを切る（特に処理なし）
-                if(_menuMgr.userData.Dogtag> _BulletItem[no].price)
+                if(_menuMgr.userData.Dogtag>= _BulletItem[no].price)
                 {
                     if (_BulletItem[no].icon == _BulletItem[selectNo].icon)
                     {
@@ -188,7 +189,7 @@ public class Shop : MonoBehaviour
                 //アイテムを切り替えてpriceオーバーな時
                 if (_BulletItem[no].icon != _BulletItem[selectNo].icon)
                 {
-                    if (_menuMgr.userData.Dogtag > _BulletItem[no].price&&count!=2)
+                    if (_menuMgr.userData.Dogtag >= _BulletItem[no].price&&count!=2)
                     {
                         _bulletItemList[no].GetComponent<BulletItem>()._button.interactable = true;
                         _bulletItemList[no].GetComponent<BulletItem>()._onText.gameObject.SetActive(false);

@@ -105,6 +105,34 @@ namespace Tests
         }
 
         [Fact]
+        public void WithNoOtherPlayerLoadedWalkersAndTheBossKeepTheirOwnNames()
+        {
+            var p = new Play();
+            NCMB.NCMBBackend.Clear();
+            Register("Neo");
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Scenes/GameMain");
+            var w = WaitFor<Enemy_Ctl>(p.Do("frames 3"));
+            Assert.Equal(w.name, w.GetComponent<Enemy_Ctl>().NameText.text);
+            Assert.StartsWith("Zombie", w.name);
+            for (int i = 0; i < 3; i++) KillWalker(p);
+            Clear(p);
+            var boss = WaitFor<BossCtr>(p, 5.5f);
+            Assert.Equal(("Boss", "Boss"), (boss.name, boss.GetComponent<BossCtr>().NameText.text));
+        }
+
+        [Fact]
+        public void APauseInTheBossSlowMotionHoldsTillReGame()
+        {
+            var p = Game();
+            BeatBoss(p);
+            Assert.Equal(0.1f, Time.timeScale);
+            p.Do("click StopGame", "seconds 2");
+            Assert.Equal((true, 0f), (Obj("StopPanel") != null, Time.timeScale));
+            p.Do("click ReGame", "frames 1");
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        [Fact]
         public void EveryThirdResultShowsAnInterstitial()
         {
             var p = Game();

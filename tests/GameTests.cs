@@ -238,6 +238,8 @@ namespace Tests
             int left = int.Parse(Text("MushinGunText").Substring(3));
             Assert.InRange(left, 23, 26);
             Assert.Equal(2 + 30 - left, Live<Bullte>().Count);
+            p.Do("push", "release", "push", "seconds 0.5", "release", "frames 30");   // pressed again within the 0.1 s wait
+            Assert.InRange(left - int.Parse(Text("MushinGunText").Substring(3)), 4, 7);   // one firing loop, not two
 
             p.Do("click onWeponShotgun", "frames 2", "push", "frames 30", "release");
             Assert.Equal((1, " x 9"), (Live<ShotGunBullte>().Count, Text("ShotGunText")));
@@ -301,6 +303,8 @@ namespace Tests
             Assert.Equal(0f, Vector3.Distance((Obj("Player").transform.position - from).normalized, w.transform.forward), 3);
             p.Do("trigger " + Ref(w) + " LookAtLine stay");
             Assert.Equal(1f, Vector3.Distance(from, w.transform.position), 3);   // move_sp at Level 1
+            p.Do("trigger " + Ref(w) + " LookAtLine stay");
+            Assert.Equal(1f, Vector3.Distance(from, w.transform.position), 3);   // one speed-up however long it stays
 
             p.Do("trigger " + Ref(w) + " OnEnemyDel", "frames 1");
             var crow = WaitFor<CrowEnemy>(p);
@@ -389,6 +393,13 @@ namespace Tests
 
             p.Do("click StopGame", "click GoMenu", "frames 2");
             Assert.Equal(("Scenes/Menu", 1f), (Scene, Time.timeScale));
+
+            // the left game's player and manager went with it: a swipe slides once, a death schedules one result
+            p.Do("click StartGame", "seconds 2.1", "frames 3", "seconds 1", "swipe down");
+            Assert.Single(AudioSource.Played, "zusa");
+            p.Do("contact Player Wall", "seconds 5.1");
+            Assert.NotNull(Obj("RetryPopUp"));
+            Assert.DoesNotContain(UnityEngine.Debug.Logged, line => line.StartsWith("Exception"));
         }
 
         [Fact]

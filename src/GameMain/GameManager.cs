@@ -229,7 +229,8 @@ namespace GameMain
 
             // Fires on the first frame GameOver is true and then completes because of First, so
             // only one retry popup is ever scheduled per session. The flag stays set, so the stage
-            // and the floor pieces stay stopped; Start clears it for the next session.
+            // and the floor pieces stay stopped; Start clears it for the next session. AddTo ends
+            // the watch with this object, so a session left before game over schedules nothing.
             Observable.EveryUpdate()
                 .First(x => GameOver == true)
 
@@ -238,7 +239,7 @@ namespace GameMain
                              // Invoke uses scaled time, so slow motion lengthens the wait before
                              // the popup appears.
                              Invoke("Retry", ReslutNextTime);
-                         });
+                         }).AddTo(this);
 
 
             // Every boss starts available. BossManage clears each flag once that boss is raised.
@@ -256,10 +257,10 @@ namespace GameMain
             ScoreText.text = "Score : " + Score;
             BossLevel_string.text = bosscount.ToString();
 
-            if (isSlowDown)
+            if (isSlowDown && !isStop)
             {
                 // Unscaled time is used so the slow motion lasts slowTime real seconds however
-                // small timeScale is.
+                // small timeScale is. A pause doesn't count, so SetNormalTime can't lift it.
                 elapsedTime += Time.unscaledDeltaTime;
                 if (elapsedTime >= slowTime)
                 {
@@ -789,9 +790,10 @@ namespace GameMain
                 const float InstantiateBatX = 36f;
                 const float InstantiateCrowX = 16f;
 
-                // e_name is filled asynchronously by GetName. Indexing it needs at least one name
-                // loaded, or spawning cannot pick one.
-                var rand = UnityEngine.Random.Range(0, e_name.Count - 1);
+                // e_name is filled asynchronously by GetName. Until a name is loaded, or with no
+                // other player registered, the enemy keeps its prefab's name.
+                var rand = UnityEngine.Random.Range(0, e_name.Count);
+                string enemyName = e_name.Count > 0 ? e_name[rand] : Enemys[EnmyTyp].name;
 
                 if (RandamPoint == 1)
                 {
@@ -804,21 +806,21 @@ namespace GameMain
                         // The name is set on the prefab's component before Instantiate, so the
                         // clone is created from the renamed prefab.
                         Enemy_Ctl script = Enemys[EnmyTyp].GetComponent<Enemy_Ctl>();
-                        script.InitName(e_name[rand]);
+                        script.InitName(enemyName);
 
                         GameObject enemy = Instantiate(Enemys[EnmyTyp], EnemyPoint[0].transform.position -= new Vector3(posAdjust, 0, 0), EnemyPoint[0].transform.rotation) as GameObject;
 
-                        enemy.name = e_name[rand];
+                        enemy.name = enemyName;
                         EnemyPoint[0].transform.position = EnemyPoint[0].transform.position;
                     }
                     else
                     {
                         Enemy_Ctl script = Enemys[EnmyTyp].GetComponent<Enemy_Ctl>();
-                        script.InitName(e_name[rand]);
+                        script.InitName(enemyName);
 
                         GameObject enemy = Instantiate(Enemys[EnmyTyp], EnemyPoint[0].transform.position += new Vector3(posAdjust, 0, 0), EnemyPoint[0].transform.rotation) as GameObject;
 
-                        enemy.name = e_name[rand];
+                        enemy.name = enemyName;
                         EnemyPoint[0].transform.position = EnemyPoint[0].transform.position;
                     }
                     Enemy_Time = 0.0f;
@@ -827,7 +829,7 @@ namespace GameMain
                 if (RandamPoint == 2)
                 {
                     Enemy_Ctl script = Enemys[EnmyTyp].GetComponent<Enemy_Ctl>();
-                    script.InitName(e_name[rand]);
+                    script.InitName(enemyName);
 
                     // The bat and crow points are forced to fixed positions each time, unlike
                     // point 0, which drifts.
@@ -835,7 +837,7 @@ namespace GameMain
                     EnemyPoint[1].transform.localPosition = pos;
                     GameObject enemy = Instantiate(Enemys[EnmyTyp], pos, EnemyPoint[1].transform.rotation) as GameObject;
 
-                    enemy.name = e_name[rand];
+                    enemy.name = enemyName;
                     EnemyPoint[1].transform.position = EnemyPoint[1].transform.localPosition;
                     Enemy_Time = 0.0f;
                 }
@@ -1005,18 +1007,19 @@ namespace GameMain
         }
 
         /// <summary>
-        /// The integer max is exclusive, so any loaded name can be chosen. The Boss prefab's
-        /// BossCtr is renamed before cloning, as with enemies.
+        /// The integer max is exclusive, so any loaded name can be chosen; with none loaded the boss
+        /// keeps its prefab's name. The Boss prefab's BossCtr is renamed before cloning, as with enemies.
         /// </summary>
         void BossParamSet(int min,int maxName,BossLevel bossLevel) {
 
             int getRand = UnityEngine.Random.Range(min, maxName);
+            string bossName = e_name.Count > 0 ? e_name[getRand] : Boss.name;
             SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("bossmonster");
 
            BossCtr script = Boss.GetComponent<BossCtr>();
-            script.InitName(e_name[getRand]);
+            script.InitName(bossName);
             GameObject createBoss = Instantiate(Boss) as GameObject;
-           createBoss.name = e_name[getRand];
+           createBoss.name = bossName;
         }
 
         void SetPhaseUp()

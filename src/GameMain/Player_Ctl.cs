@@ -181,7 +181,7 @@ namespace GameMain {
                        rytryManager.EnemyComentTextSet("スライディングで避けろ", "壁に激突！！");
                      }
                      GameManager.modeReq = GameManager.MODE.EndGame;
-                   });
+                   }).AddTo(this);
 
       //クリックした場所の座標取得する streamを返す
       var cursorDownTriger = Observable.EveryUpdate()
@@ -224,7 +224,7 @@ namespace GameMain {
             }
           }
         }
-      });
+      }).AddTo(this);
     }
 
     private void Update() {
@@ -326,7 +326,8 @@ namespace GameMain {
     private IEnumerator IE_MasingunShot() {
       if ( !Player_Anim.GetCurrentAnimatorStateInfo(0).IsName("BaseLayer.Sliding") ) {
         // Fires every 0.1 seconds until rounds run out, the button is released, or the weapon
-        // changes.
+        // changes. Attack_flg stays off meanwhile, so a press during the wait starts no second loop.
+        AttackOff();
         while ( true ) {
           if ( wepon.nowBulletDecrement(wepon.nowWepon) && ButtonPush && wepon.nowWepon == "マシンガン" ) {
             //弾の生成
@@ -339,6 +340,7 @@ namespace GameMain {
             break;
           }
         }
+        AttackOn();
       }
     }
 
@@ -488,8 +490,8 @@ namespace GameMain {
     }
 
     private void OnCollisionEnter(Collision col) {
-      // Only the enemy and boss hits check the down flag; the other hazard tags can trigger again
-      // after death.
+      // Every hazard checks the down flag, so a contact after death neither repeats the death nor
+      // changes its cause.
       if ( !daed_flg && col.gameObject.tag == "Enemy" ) {
         GameManager.GameOver = true;
         Player_Anim.SetTrigger("Down");
@@ -504,7 +506,7 @@ namespace GameMain {
         SetEnemyName = col.gameObject.name;
       }
 
-      if ( col.gameObject.tag == "gareki" ) {
+      if ( !daed_flg && col.gameObject.tag == "gareki" ) {
         GameManager.GameOver = true;
         Player_Anim.SetTrigger("Down");
         AttackOff();
@@ -515,7 +517,7 @@ namespace GameMain {
           SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("PlayerDeath");
         }
       }
-      if ( col.gameObject.tag == "Crow" ) {
+      if ( !daed_flg && col.gameObject.tag == "Crow" ) {
         GameManager.GameOver = true;
         Player_Anim.SetTrigger("Down");
         AttackOff();
@@ -527,7 +529,7 @@ namespace GameMain {
         }
       }
 
-      if ( col.gameObject.tag == "wall" ) {
+      if ( !daed_flg && col.gameObject.tag == "wall" ) {
         GameManager.GameOver = true;
         Player_Anim.SetTrigger("Down");
         AttackOff();

@@ -201,7 +201,7 @@ namespace GameMain
 
             query.FindAsync((List<NCMBObject> objList, NCMBException e) =>
             {
-                if (e == null)
+                if (e == null && objList.Count > 0)
                 {
 
                     //敵からのコメントを取得

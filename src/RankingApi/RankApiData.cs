@@ -147,9 +147,12 @@ namespace RankingApi
                 }
                 else
                 {
-                    No1PlayerView.score = Convert.ToInt32(objList[0]["HightScore"]);
-                    No1PlayerView.no1Name = Convert.ToString(objList[0]["UserName"]);
-                    No1PlayerView.comment = Convert.ToString(objList[0]["Coment"]);
+                    if (objList.Count > 0)
+                    {
+                        No1PlayerView.score = Convert.ToInt32(objList[0]["HightScore"]);
+                        No1PlayerView.no1Name = Convert.ToString(objList[0]["UserName"]);
+                        No1PlayerView.comment = Convert.ToString(objList[0]["Coment"]);
+                    }
                     Title._errorFlg = false;
                 }
 

@@ -231,8 +231,13 @@ namespace UnityEngine
         /// when this object is inactive.</summary>
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
-        /// <summary>Calls the method of that name (no parameters) after time seconds of game time.</summary>
-        public void Invoke(string methodName, float time) => Engine.QueueInvoke(this, methodName, time);
+        /// <summary>Calls the method of that name (no parameters) after time seconds of game time.
+        /// On a destroyed behaviour it throws, as the engine's calls on a destroyed object do.</summary>
+        public void Invoke(string methodName, float time)
+        {
+            if (destroyed) throw new NullReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+            Engine.QueueInvoke(this, methodName, time);
+        }
 
         public static void print(object message) => Debug.Log(message);
     }
